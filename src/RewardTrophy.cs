@@ -35,7 +35,7 @@ public class RewardTrophy : GameEngineRewardItem
       return;
     foreach (string itemId in reward.Items)
     {
-      GameEngineItemDefinition definition = ((GameEngineSingleton<Items>) GameEngineSingleton<Items>.Instance).GetItemDefinitionByID(itemId);
+      GameEngineItemDefinition definition = GameEngineSingleton<Items>.Instance.GetItemDefinitionByID(itemId);
       // Unknown item IDs are skipped, not reported.
       if ((Object) definition == (Object) null)
         continue;

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GameEngine {
+
+    public class GameEngineAnimatedCharacter : MonoBehaviour {
+        public Renderer meshRenderer;
+    }
+}

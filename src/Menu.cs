@@ -1,0 +1,5 @@
+using GameEngine;
+
+public class Menu : GameEngineMenu {
+    public MenuManager menuManager => (MenuManager)GameEngineMenuManager.menuManager;
+}

@@ -1,0 +1,7 @@
+using GameEngine;
+
+public class MenuManager : GameEngineMenuManager {
+    public Menu menuGameMode;
+    public GameEngineRewardPopup menuRewardPopup;
+    public Menu menuHallOfFame;
+}

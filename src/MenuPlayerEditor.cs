@@ -1,0 +1,3 @@
+public class MenuPlayerEditor : Menu {
+    public TeamDefinition selectedTeam;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PanelEditTeamLeague : MonoBehaviour {
+    public PanelTeamLeagueSelectLeague panelLeagueSelect;
+    public PanelEditTeam panelTeamSelect;
+}

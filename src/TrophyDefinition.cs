@@ -1,0 +1,7 @@
+using GameEngine;
+
+namespace Gameplay {
+
+    public class TrophyDefinition : GameEngineItemDefinition {
+    }
+}
