@@ -41,7 +41,7 @@ public class Scene {
             focusable.gameObject.AddComponent<Selectable>();
             focusable.gameObject.AddComponent<GameEngineFocusable>();
             }
-        editor.playerNodes = Enumerable.Range(1, 11).Select(i => Instantiate(playerNode, editor.panelPlayerNodes, "playerNode" + i)).ToArray();
+        editor.playerNodes = Enumerable.Range(1, 11).Select(i => Instantiate(playerNode, editor.transform, "playerNode" + i)).ToArray();
         editor.playerNode1 = (RectTransform)editor.playerNodes[0].transform;
 
         editor.Awake();
@@ -66,7 +66,7 @@ public class Scene {
             ["logo"] = On(teams, _ => teams.onTeamLogoEdit()),
             ["homekit"] = On(teams, _ => teams.onDownloadKitHome()),
             ["awaykit"] = On(teams, _ => teams.onDownloadKitAway()),
-            ["node"] = On(editor.panelPlayerNodes, n => editor.playerNodes[int.Parse(n) - 1].OnClicked()),
+            ["node"] = On(editor, n => editor.playerNodes[int.Parse(n) - 1].OnClicked()),
             ["name"] = On(editor.panelEditPlayer, text => { editor.panelEditPlayer.inputName.text = text; editor.panelEditPlayer.OnNameEdited(); }),
             ["page"] = On(editor.panelChangePlayers, n => shop.snapScrollView.SelectPage(int.Parse(n) - 1)),
             ["buy"] = On(editor.panelChangePlayers, _ => editor.OnChangePlayerNodeClicked()),
@@ -144,10 +144,7 @@ public class Scene {
                 {
                 view.AppendLine(editor.panelDownload.labelText.text + ": " + editor.panelDownload.inputURL.text + (editor.panelDownload.panelDownloading.activeSelf ? "  downloading..." : ""));
                 }
-            if(editor.panelPlayerNodes.gameObject.activeSelf)
-                {
-                view.AppendLine(string.Join("  ", editor.playerNodes.Select((node, i) => (node.selected ? "*" : "") + (i + 1) + " " + node.labelName.text)));
-                }
+            view.AppendLine(string.Join("  ", editor.playerNodes.Select((node, i) => (node.selected ? "*" : "") + (i + 1) + " " + node.labelName.text)));
             if(editor.panelEditPlayer.gameObject.activeSelf)
                 {
                 view.AppendLine("name: " + editor.panelEditPlayer.inputName.text);
