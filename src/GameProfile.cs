@@ -2,11 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 
 public class GameProfile {
-    List<DivisionDefinition> divisions = GameData.Load().divisions;
+    public GameData data = GameData.Load();
 
-    public List<DivisionDefinition> GetQuickGameDefinitions() => divisions;
+    public List<DivisionDefinition> GetQuickGameDefinitions() => data.divisions;
 
-    public DivisionDefinition GetDivisionByName(string seasonName) => divisions.FirstOrDefault(division => division.seasonName == seasonName);
+    public DivisionDefinition GetDivisionByName(string seasonName) => data.divisions.FirstOrDefault(division => division.seasonName == seasonName);
 }
 
 public class DivisionDefinition {

@@ -9,7 +9,7 @@ public class Items {
 
     public Items()
         {
-        GameData data = GameData.Load();
+        GameData data = GameEngineSingleton<GameProfile>.Instance.data;
         characters = data.characters;
         all = characters.Concat<GameEngineItemDefinition>(data.trophies).ToList();
         }

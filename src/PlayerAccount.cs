@@ -7,11 +7,10 @@ using GameEngine;
 
 public class PlayerAccount {
     GameEnginePlist plist => GameEngineSingleton<GameEngineStorage>.Instance.plist;
-    Dictionary<string, int> startBalances = GameData.Load().balances;
 
     public List<string> instances => (plist.getString("Account_Instances") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries).ToList();
 
-    public int GetVirtualCurrencyBalance(string currency) => plist.getString("Account_" + currency) is string balance ? int.Parse(balance) : startBalances[currency];
+    public int GetVirtualCurrencyBalance(string currency) => plist.getString("Account_" + currency) is string balance ? int.Parse(balance) : GameEngineSingleton<GameProfile>.Instance.data.balances[currency];
 
     public void Purchase(GameEngineItemDefinition item)
         {

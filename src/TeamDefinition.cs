@@ -60,10 +60,10 @@ public class TeamDefinition : IJsonOnDeserialized {
     /// <summary>A missing or unreadable file gives the blank placeholder.</summary>
     static Texture2D LoadTexture(string path)
         {
-        Texture2D texture = new Texture2D(1, 1) { name = Path.GetFileName(path) };
-        if(!File.Exists(path) || !texture.LoadImage(File.ReadAllBytes(path)))
+        Texture2D texture = new Texture2D(1, 1) { name = "placeholder" };
+        if(File.Exists(path) && texture.LoadImage(File.ReadAllBytes(path)))
             {
-            texture = new Texture2D(1, 1) { name = "placeholder" };
+            texture.name = Path.GetFileName(path);
             }
         return texture;
         }

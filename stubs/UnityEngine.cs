@@ -170,9 +170,9 @@ namespace UnityEngine {
             try
                 {
                 Png png = Png.Open(data, (IChunkVisitor)null);
+                pixels = Enumerable.Range(0, png.Width * png.Height).Select(i => png.GetPixel(i % png.Width, i / png.Width)).ToArray();
                 width = png.Width;
                 height = png.Height;
-                pixels = Enumerable.Range(0, width * height).Select(i => png.GetPixel(i % width, i / width)).ToArray();
                 return true;
                 }
             catch(Exception)
