@@ -86,8 +86,8 @@ public class MenuTeamEditor : Menu, GameEngineShopItemInterface, IGameEngineSnap
     }
 	
 	/// <summary>
-	/// The interfaces and the edit callback are connected on every open. The last tab is shown
-	/// before the leagues are built, so that tab's contents reflect the team chosen before.
+	/// The interfaces and the edit callback are connected on every open. The leagues are built
+	/// before the last tab is shown, so that tab's contents and selection reflect the restored team.
 	/// </summary>
 	public override void OnMenuOpening()
         {
@@ -103,9 +103,9 @@ public class MenuTeamEditor : Menu, GameEngineShopItemInterface, IGameEngineSnap
 
         panelEditPlayer.onPlayerEdited = OnPlayerEdited;
 
-        ShowTab(lastTab);
-        
         BuildLeagueNodes();
+        
+        ShowTab(lastTab);
         
         VerifySelection();
     }

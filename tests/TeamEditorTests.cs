@@ -62,6 +62,10 @@ public class TeamEditorTests : IDisposable {
         Do("open");
         Assert.Equal("EDIT PLAYERS", editor.labelHeader.text);
         Assert.True(editor.teamDressPreviewRight.activeSelf);
+        Do("node 5", "back", "select lions", "open");
+        Assert.Equal("Adams", editor.panelEditPlayer.inputName.text);
+        Do("get", "back", "open", "page 2", "buy", "deploy");
+        Assert.Equal("Adams (Keeper)", editor.playerNodes[0].labelName.text);
         }
 
     [Fact]
