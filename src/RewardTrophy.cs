@@ -11,21 +11,21 @@ public class RewardTrophy : GameEngineRewardItem
     base.SetMetadata(popup);
     // Hide the default button so the hall-of-fame button is the only way to dismiss the popup.
     popup.buttonDefault.gameObject.SetActive(false);
-    RewardButton rewardButton = ((MenuManager) GameEngineMenuManager.menuManager).menuRewardPopup.AddButton("ADD TO HALL OF FAME", (System.Action) (() =>
+    ((MenuManager) GameEngineMenuManager.menuManager).menuRewardPopup.AddButton("ADD TO HALL OF FAME", () =>
     {
-      ((GameEngineAudio) GameEngineSingleton<GameEngineAudio>.Instance).Click(false);
+      GameEngineSingleton<GameEngineAudio>.Instance.Click(false);
       // The same button either leaves the popup for the hall of fame or, if the hall of fame is
       // already open underneath, just closes the popup.
-      if (!((GameEngineMenu) ((MenuManager) GameEngineMenuManager.menuManager).menuHallOfFame).IsOpen)
+      if (!((MenuManager) GameEngineMenuManager.menuManager).menuHallOfFame.IsOpen)
       {
         // Pop the popup before showing the hall of fame so the popup does not stay stacked above
         // it.
         GameEngineMenuManager.menuManager.PopMenu(true);
-        GameEngineMenuManager.menuManager.ShowMenu((GameEngineMenu) ((MenuManager) GameEngineMenuManager.menuManager).menuHallOfFame, (System.Action) null, (System.Action) null, (System.Action) null, (System.Action) null);
+        GameEngineMenuManager.menuManager.ShowMenu(((MenuManager) GameEngineMenuManager.menuManager).menuHallOfFame);
       }
       else
         GameEngineMenuManager.menuManager.PopMenu(false);
-    }));
+    });
   }
 
   public override void OnConsumedReward(GameEngineRewardPopup popup, GameEnginePlayerAccountReward reward)
@@ -37,13 +37,13 @@ public class RewardTrophy : GameEngineRewardItem
     {
       GameEngineItemDefinition definition = GameEngineSingleton<Items>.Instance.GetItemDefinitionByID(itemId);
       // Unknown item IDs are skipped, not reported.
-      if ((Object) definition == (Object) null)
+      if (definition == null)
         continue;
       // Only items whose definition is a TrophyDefinition send an unlock event; other reward items
       // are ignored.
       TrophyDefinition trophy = definition as TrophyDefinition;
-      if ((Object) trophy != (Object) null)
-        ((GameEngineAnalytics) GameEngineSingleton<GameEngineAnalytics>.Instance).DesignEvent("Trophy:Unlocked:" + trophy.itemName);
+      if (trophy != null)
+        GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Trophy:Unlocked:" + trophy.itemName);
     }
   }
 }
