@@ -161,7 +161,7 @@ public class MenuTeamEditor : Menu, GameEngineShopItemInterface, IGameEngineSnap
                 ShowEditPlayers();
                 
                 int playerToSelect = GetPlayerToSelect();
-                SelecteEditPlayer(playerNodes[playerToSelect]);
+                SelectEditPlayer(playerNodes[playerToSelect]);
 
                 labelHeader.text = "EDIT PLAYERS";
                 break;
@@ -609,7 +609,7 @@ public class MenuTeamEditor : Menu, GameEngineShopItemInterface, IGameEngineSnap
         GameEngineSingleton<TeamManager>.Instance.SaveTeam(selectedTeam.teamDefinition);
         }
 
-    public void SelecteEditPlayer(PlayerNodeSmall playerNode)
+    public void SelectEditPlayer(PlayerNodeSmall playerNode)
         {
         for(int i=0; i<11; ++i)
             {
@@ -649,7 +649,7 @@ public class MenuTeamEditor : Menu, GameEngineShopItemInterface, IGameEngineSnap
             }
         else if(panelEditPlayer.gameObject.activeSelf)
             {
-            SelecteEditPlayer(playerNode);
+            SelectEditPlayer(playerNode);
             }
         else
             {
