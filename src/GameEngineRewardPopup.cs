@@ -27,13 +27,12 @@ namespace GameEngine {
             rewardItem.OnConsumedReward(this, reward);
             }
 
-        public RewardButton AddButton(string text, Action onClick)
+        public void AddButton(string text, Action onClick)
             {
             RewardButton button = Instantiate(prefabButton.gameObject).GetComponent<RewardButton>();
             button.transform.SetParent(panelButtons);
             button.labelText.text = text;
             button.onClick = onClick;
-            return button;
             }
 
         public void OnDefaultClicked()

@@ -1,6 +1,5 @@
 using GameEngine;
 using Gameplay;
-using UnityEngine;
 using UnityEngine.UI;
 
 [System.Serializable]
